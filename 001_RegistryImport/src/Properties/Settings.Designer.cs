@@ -1,0 +1,49 @@
+namespace RegistryImport.Properties
+{
+
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "10.0.0.0")]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
+    {
+
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+
+        public static Settings Default
+        {
+            get
+            {
+                return defaultInstance;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("NameAndSurname")]
+        public string LoginCreationAlgorithm
+        {
+            get
+            {
+                return ((string)(this["LoginCreationAlgorithm"]));
+            }
+            set
+            {
+                this["LoginCreationAlgorithm"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string SchoolAbbreviation
+        {
+            get
+            {
+                return ((string)(this["SchoolAbbreviation"]));
+            }
+            set
+            {
+                this["SchoolAbbreviation"] = value;
+            }
+        }
+    }
+}

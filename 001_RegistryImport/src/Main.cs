@@ -349,12 +349,12 @@ namespace RegistryImport
             error |= GetLastFileReaderError();
             // This masks out a single flag. Other flags, such as UnrecognizedData, do not stop the
             // next stage.
-            if ((error & (int)FileReaderError.DataWithoutConnection) != (int)FileReaderError.DataWithoutConnection)
+            if ((error & (int)FileReaderError.DATA_NO_CONNECTIONS) != (int)FileReaderError.DATA_NO_CONNECTIONS)
             {
               if (this.LoadScheduleFile() == true)
               {
                 error |= GetLastFileReaderError();
-                if ((error & (int)FileReaderError.DataWithoutConnection) != (int)FileReaderError.DataWithoutConnection)
+                if ((error & (int)FileReaderError.DATA_NO_CONNECTIONS) != (int)FileReaderError.DATA_NO_CONNECTIONS)
                 {
                   try
                   {
@@ -365,20 +365,20 @@ namespace RegistryImport
                   }
                   catch
                   {
-                    error = (int)FileReaderError.ExportError;
+                    error = (int)FileReaderError.UNKNOWN_ERROR;
                   }
                 }
                 else
                 {
                   // Brak lacznosci miedzy wszystkimi dostarczonymi wczesniej danymi.
-                  error = (int)FileReaderError.DataWithoutConnection;
+                  error = (int)FileReaderError.DATA_NO_CONNECTIONS;
                 }
               }
             }
             else
             {
               // Brak lacznosci miedzy wszystkimi dostarczonymi wczesniej danymi.
-              error = (int)FileReaderError.DataWithoutConnection;
+              error = (int)FileReaderError.DATA_NO_CONNECTIONS;
             }
           }
         }
@@ -416,7 +416,7 @@ namespace RegistryImport
 
     private void ShowErrorMessage(int error)
     {
-      if (error == (int)FileReaderError.NoError)
+      if (error == (int)FileReaderError.NO_ERROR)
       {
         MessageBox.Show("Dane zostały zapisane w pliku:\n" + outputFilePath.Text, "Zapis", MessageBoxButtons.OK);
       }
@@ -429,14 +429,14 @@ namespace RegistryImport
         {
           switch (error & (int)value)
           {
-            case (int)FileReaderError.DataWithoutConnection:
+            case (int)FileReaderError.DATA_NO_CONNECTIONS:
               MessageBox.Show("Wskazane pliki zawierają dane, które nie są ze sobą powiązane!\n\nDane nie zostały zapisane w pliku eksportowym." , "Zapis", MessageBoxButtons.OK, MessageBoxIcon.Error);
               break;
-            case (int)FileReaderError.UnrecognizedData:
+            case (int)FileReaderError.UNRECOGNIZED_DATA_IN_INPUT_FILE:
               this.ShowUnrecognizedLessons();
               break;
-            case (int)FileReaderError.ExportError:
-            case (int)FileReaderError.ParsingError:
+            case (int)FileReaderError.UNKNOWN_ERROR:
+            case (int)FileReaderError.PARSE_ERROR:
               MessageBox.Show("Wystąpił błąd podczas próby eksportu danych.\n\nDane nie zostały zapisane w pliku eksportowym.", "Zapis", MessageBoxButtons.OK, MessageBoxIcon.Error);
               break;
           }

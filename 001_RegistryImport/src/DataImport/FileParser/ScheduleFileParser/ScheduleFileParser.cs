@@ -11,6 +11,7 @@ using RegistryImport.CommonLib;
 using RegistryImport.Tools;
 using log4net;
 using RegistryImport.DataExport;
+using Group = RegistryImport.DataExport.Group;
 
 namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 {

@@ -11,6 +11,7 @@ using eRegistryImport.SourceScheduleFileParser.RoomParser;
 using log4net;
 using RegistryImport.CommonLib;
 using RegistryImport.DataExport;
+using Group = RegistryImport.DataExport.Group;
 
 namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 {

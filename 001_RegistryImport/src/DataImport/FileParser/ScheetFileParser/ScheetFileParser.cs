@@ -47,5 +47,16 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
             set { crossClassGroupPrefix = value; }
         }
         #endregion Properties
+        #region Nested types (1)
+
+        /// <summary>
+        /// Error codes of the sheet parsers, each carrying the FileReaderError bit that it means.
+        /// </summary>
+        public enum ParserError : int
+        {
+            NoError = (int)FileReader.FileReaderError.NO_ERROR,
+            BadFormat = (int)FileReader.FileReaderError.INCORRECT_INPUT_FILE
+        }
+        #endregion Nested types
     } // end class
 }

@@ -224,7 +224,7 @@ namespace RegistryImport.DataExport
                     result = this.Address.City;
                 return result;
             }
-            set {}
+            set { this.Address.City = value; }
         }
 
 

@@ -25,7 +25,7 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
 
         public override bool SupportVersion(Stream fileStream)
         {
-            var _ret = true;
+            var _ret = false;
             try
             {
                 XDocument doc = Load(fileStream);
@@ -114,8 +114,8 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
                     // utworzenie nowego Teacher
                     Teacher teacher = new Teacher();
                     // Teachers carry no id in the file, so each gets the next generated id. They
-                    // are later matched by kod (assignments) or by first name, surname and school
-                    // (form tutors).
+                    // are later matched by kod (assignments) or by first name and surname (form
+                    // tutors).
                     teacher.Id = ++DataUniqueId;
                     DataContainer.Teachers.Add(teacher);
 
@@ -320,8 +320,7 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
 
                                 // nadanie grupie wychowawców
 
-                                Teacher teacher = DataContainer.Teachers.Find(t => string.Compare(t.Name, groupLeaderName) == 0 && string.Compare(t.Surname, groupLeaderSurname) == 0
-                                    && t.School != null && t.School.Id == school.Id);
+                                Teacher teacher = DataContainer.Teachers.Find(t => string.Compare(t.Name, groupLeaderName) == 0 && string.Compare(t.Surname, groupLeaderSurname) == 0);
 
                                 // Adds a tutor only once per class, even when the same ODDZIAL
                                 // appears several times.

@@ -152,7 +152,8 @@ namespace RegistryImport.UI
         {
             this.Text = caption;
             this.messageText.Text = text;
-            FillDataGrid(columns, dataSource);
+            // Filled on Load: Mono generates the grid's columns again when the window is shown.
+            this.Load += (sender, e) => FillDataGrid(columns, dataSource);
             return this.ShowDialog();
         }
 
@@ -190,6 +191,7 @@ namespace RegistryImport.UI
                     {
                         this.dataGrid.Columns.Remove(column);
                         this.dataGrid.Columns.Insert(pos, column);
+                        column.DisplayIndex = pos;
                     }
                     pos++;
                 }

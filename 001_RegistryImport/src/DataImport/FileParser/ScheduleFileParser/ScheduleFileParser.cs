@@ -335,6 +335,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
         {
             string logPrefix = "Parse()";
             bool result = true;
+            UnrecognizedData.Clear();
 
             // extract teachers
             if (LoadTeachers(fileStream) == true && LoadRooms(fileStream) == true)
@@ -500,7 +501,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 
                                 if (td.Value != string.Empty)
                                 {
-                                    List<XElement> spans = td.Descendants().ToList();
+                                    List<XElement> spans = td.Elements().ToList();
 
                                     Subject subject = null;
                                     Lesson lesson = null;

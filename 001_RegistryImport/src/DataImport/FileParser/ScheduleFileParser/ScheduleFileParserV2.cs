@@ -257,6 +257,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
         {
             string logBase = "Parse()";
             bool processed = true;
+            UnrecognizedData.Clear();
 
             // The && short-circuits, so rooms are not loaded when teachers fail. Room lessons must
             // exist before the schedules are read, because UpdateGroup, UpdateTeacher and
@@ -411,7 +412,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                     // above.
                                     if (element.Value != string.Empty)
                                     {
-                                        List<XElement> lessonDescendants = element.Descendants().ToList();
+                                        List<XElement> lessonDescendants = element.Elements().ToList();
                                         Subject subject = null;
                                         Lesson lesson = null;
                                         // A cell with text but no child elements cannot be split

@@ -11,6 +11,10 @@ using RegistryImport.DataImport.FileReader.ScheduleFileReader;
 using RegistryImport.DataImport.FileReader.SheetFileReader;
 using RegistryImport.DataImport.FileReader.StudentsFileReader;
 
+// RoomDocumentElementParserFactory reads the types of every loaded assembly, which fails on one
+// that an XmlSerializer of a parallel test is still building.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace RegistryImport.Tests
 {
     /// <summary>

@@ -138,8 +138,8 @@ namespace RegistryImport.DataImport.FileParser
                     XDocument xmlDoc = Load(fileStream);
                     
                     // A src list holds what this file created and a dst list holds what this file
-                    // reused from earlier imports. The final check requires that everything reused
-                    // was also created by this same file.
+                    // reused from earlier imports. The final check requires that this file created
+                    // nothing, i.e. that all it refers to was already loaded.
                     var srcSchools = new System.Collections.Generic.List<School>();
                     var dstSchools = new System.Collections.Generic.List<School>();
                     var srcGroups = new System.Collections.Generic.List<Group>();
@@ -667,9 +667,8 @@ namespace RegistryImport.DataImport.FileParser
                                     school.Group.Name = school.Name;
                                     // dodaj do kontenera informacji
                                     DataContainer.Schools.Add(school);
-                                    // Schools created here are recorded so that later references
-                                    // to them, from this file or from files that depend on it,
-                                    // count as defined.
+                                    // Schools created here are recorded for the final check: a
+                                    // school the loaded data lacks means no connection.
                                     srcSchools.Add(school);
 
                                     var addresses_s = departments[0].Descendants("ADRES_S").ToList();
@@ -719,8 +718,8 @@ namespace RegistryImport.DataImport.FileParser
                                             bool isCreated = false;
                                             // isCreated tells a year group made for this school
                                             // now apart from one that already existed. Only the
-                                            // ones created now count as defined by this file in
-                                            // the final check.
+                                            // ones created now count as missing links in the
+                                            // final check.
                                             var levelGroup = PrepareLevelGroup(srcAttribute.Value, school, out isCreated);
                                             if (isCreated)
                                             {
@@ -833,30 +832,20 @@ namespace RegistryImport.DataImport.FileParser
                     if (CheckDataSourcesConnections)
                     {
                         // odwołania do placowek
-                        foreach (var school in dstSchools)
+                        if (srcSchools.Any())
                         {
-                            // Reference comparison of instances. This only works because reused
-                            // schools are taken from the container and new ones are added to it.
-                            if (srcSchools.Find(s => s == school) == null)
-                            {
-                                // placówka na którą wskazuje plik z danymi o strukturze placówki na etapie analizy odwołań do innych plików nie istnieje
-                                LastError = 32;
-                                result = false;
-                                break;
-                            }
+                            // placówka na którą wskazuje plik z danymi o strukturze placówki na etapie analizy odwołań do innych plików nie istnieje
+                            LastError = 32;
+                            result = false;
                         }
                         // odwołania do grup
                         if (LastError == 0)
                         {
-                            foreach (var group in dstGroups)
+                            if (srcGroups.Any())
                             {
-                                if (srcGroups.Find(g => g == group) == null)
-                                {
-                                    // grupa na którą wskazuje plik z danymi o strukturze placówki na etapie analizy odwołań do innych plików nie istnieje
-                                    LastError = 32;
-                                    result = false;
-                                    break;
-                                }
+                                // grupa na którą wskazuje plik z danymi o strukturze placówki na etapie analizy odwołań do innych plików nie istnieje
+                                LastError = 32;
+                                result = false;
                             }
                         }
                     }

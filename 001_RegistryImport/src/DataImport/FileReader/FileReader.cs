@@ -169,8 +169,8 @@ namespace RegistryImport.DataImport.FileReader
 
             foreach (Type parser in this.parsers)
             {
-                // Each parser is built with the current data container and unique id, so
-                // DataUniqueId must be set before Validate to take effect.
+                // Each parser is built with the current data container and unique id; Parse
+                // hands the unique id on again.
                 IFileParser parserInstance = this.PrepareParser(parser);
 
                 // The file is reopened for every candidate parser, so each one reads from the
@@ -207,9 +207,10 @@ namespace RegistryImport.DataImport.FileReader
 
             if (identifiedParser != null)
             {
-                // Copied here rather than at construction, so a value set after Validate still
-                // reaches the parser.
+                // Copied here rather than at construction, so values set after Validate still
+                // reach the parser.
                 identifiedParser.CheckDataSourcesConnections = this.checkDataSourcesConnections;
+                identifiedParser.DataUniqueId = this.dataUniqueId;
 
                 using (FileStream stream = new FileStream(filePath, FileMode.Open))
                 {

@@ -344,8 +344,8 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                 {
                     // Each "all…" list collects entities created during this parse. Each
                     // "…WithConnection" list collects entities that already existed in
-                    // DataContainer and were referenced again. The check at the end compares the
-                    // two.
+                    // DataContainer and were referenced again. The check at the end reports any
+                    // entity that had to be created.
                     List<Subject> allSubjects = new List<Subject>();
                     List<Subject> allSubjectsWithConnection = new List<Subject>();
 
@@ -1039,38 +1039,24 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                     if (this.CheckDataSourcesConnections == true)
                     {
                         log.Debug(logPrefix + "Check whether there are any connections between teachers");
-                        foreach (Teacher teacher in allTeachersWithConnection)
+                        // An entity that this parse had to create is missing from the data
+                        // loaded before, which is reported as a wrong connection between data
+                        // sources.
+                        if (allTeachers.Any())
                         {
-                            // An entity reused from an earlier import but never created in this
-                            // parse is reported as a wrong connection between data sources.
-                            if (allTeachers.Find(t => { return t == teacher; }) == null)
-                            {
-                                this.LastError |= ImportErrorCodes.SCHEDULES_TEACHERS_WITH_WRONG_CONNECTION;
-
-                                break;
-                            }
+                            this.LastError |= ImportErrorCodes.SCHEDULES_TEACHERS_WITH_WRONG_CONNECTION;
                         }
 
                         log.Debug(logPrefix + "Check whether there are any connections between subjects");
-                        foreach (Subject subject in allSubjectsWithConnection)
+                        if (allSubjects.Any())
                         {
-                            if (allSubjects.Find(s => { return s == subject; }) == null)
-                            {
-                                this.LastError |= ImportErrorCodes.SCHEDULES_TEACHERS_WITH_WRONG_CONNECTION;
-
-                                break;
-                            }
+                            this.LastError |= ImportErrorCodes.SCHEDULES_TEACHERS_WITH_WRONG_CONNECTION;
                         }
 
                         log.Debug(logPrefix + "Check whether there are any connections between groups");
-                        foreach (Group group in allGroupsWithConnection)
+                        if (allGroups.Any())
                         {
-                            if (allGroups.Find(g => { return g == group; }) == null)
-                            {
-                                this.LastError |= ImportErrorCodes.SCHEDULES_TEACHERS_WITH_WRONG_CONNECTION;
-
-                                break;
-                            }
+                            this.LastError |= ImportErrorCodes.SCHEDULES_TEACHERS_WITH_WRONG_CONNECTION;
                         }
                     }
                 }

@@ -267,8 +267,8 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                 try
                 {
                     // The "new" lists hold objects created in this run. The "old" lists hold
-                    // existing objects reused here. The connection check at the end compares the
-                    // two.
+                    // existing objects reused here. The connection check at the end reports any
+                    // object that had to be created.
                     List<Subject> newSubjects = new List<Subject>();
                     List<Subject> oldSubjects = new List<Subject>();
                     List<Teacher> newTeachers = new List<Teacher>();
@@ -897,24 +897,24 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                         }
                     }
 
-                    // An object reused from earlier data but never created in this run points to a
-                    // cross-file inconsistency. Each of these checks sets FileXmlNodeMissed.
+                    // An object that this run had to create is missing from the data loaded
+                    // before, a cross-file inconsistency. Each of these checks sets FileXmlNodeMissed.
                     if (CheckDataSourcesConnections)
                     {
                         log.Debug(logBase + "Check whether there are any connections between teachers");
-                        if (oldTeachers.Any(teacher => newTeachers.Find(t => t == teacher) == null))
+                        if (newTeachers.Any())
                         {
                             LastError |= FileParserError.FileXmlNodeMissed;
                         }
 
                         log.Debug(logBase + "Check whether there are any connections between subjects");
-                        if (oldSubjects.Any(subject => newSubjects.Find(s => s == subject) == null))
+                        if (newSubjects.Any())
                         {
                             LastError |= FileParserError.FileXmlNodeMissed;
                         }
 
                         log.Debug(logBase + "Check whether there are any connections between groups");
-                        if (oldGroups.Any(group => newGroups.Find(g => g == group) == null))
+                        if (newGroups.Any())
                         {
                             LastError |= FileParserError.FileXmlNodeMissed;
                         }

@@ -18,7 +18,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
 
         /// <summary>
         /// Returns false with LastError 16 on any exception, or 32 when CheckDataSourcesConnections
-        /// finds a school or year level this file did not create. Anything already added to
+        /// is set and this file had to create a school or year level. Anything already added to
         /// DataContainer stays there on failure.
         /// </summary>
         public override bool Parse(Stream fileStream)
@@ -30,9 +30,9 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
             {
                 XDocument doc = Load(fileStream);
 
-                // "added" lists hold schools and level groups created by this file. "check" lists
-                // hold ones that already existed when matched, and they feed the link check at the
-                // end.
+                // "added" lists hold schools and level groups created by this file, and they feed
+                // the link check at the end. "check" lists hold ones that already existed when
+                // matched.
                 var addedSchoolsList = new System.Collections.Generic.List<School>();
                 var checkSchoolsList = new System.Collections.Generic.List<School>();
                 var addedLevelGroupsSchoolsList = new System.Collections.Generic.List<Group>();
@@ -577,33 +577,24 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                     }
                 }
 
-                // A school or level group that existed before this file and was never created by
-                // it counts as a missing link. One found later after being created here passes the
-                // check.
+                // A school or level group that this file had to create does not exist in the data
+                // already loaded, so it counts as a missing link.
                 if (this.CheckDataSourcesConnections)
                 {
-                    foreach (var school in checkSchoolsList)
+                    if (addedSchoolsList.Any())
                     {
-                        if (addedSchoolsList.Find(s => s == school) == null)
-                        {
-                            LastError = 32; // nieistniejące połączenia pomiędzy źródłami danych
-                            fileStatus = false;
-                            break;
-                        }
+                        LastError = 32; // nieistniejące połączenia pomiędzy źródłami danych
+                        fileStatus = false;
                     }
 
                     // Level groups are checked only if the schools passed, so LastError holds the
                     // first failure.
                     if (this.LastError == 0)
                     {
-                        foreach (var group in checkLevelGroupsSchoolsList)
+                        if (addedLevelGroupsSchoolsList.Any())
                         {
-                            if (addedLevelGroupsSchoolsList.Find(g => g == group) == null)
-                            {
-                                LastError = 32; // nieistniejące połączenia pomiędzy źródłami danych
-                                fileStatus = false;
-                                break;
-                            }
+                            LastError = 32; // nieistniejące połączenia pomiędzy źródłami danych
+                            fileStatus = false;
                         }
                     }
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
 using RegistryImport.DataExport;
+using RegistryImport.DataImport.FileParser;
 using RegistryImport.DataImport.FileParser.ScheduleFileParser;
 using RegistryImport.DataImport.FileParser.ScheetFileParser;
 using RegistryImport.DataImport.FileParser.StudentsFileParser;
@@ -40,6 +41,14 @@ namespace RegistryImport.Tests
         public static IFileReader Schedule(Data data)
         {
             return new ScheduleFileReader(data, new List<Type> { typeof(ScheduleFileParserV1), typeof(ScheduleFileParserV2) });
+        }
+
+        public static bool Supports(IFileParser parser, string file)
+        {
+            using (var stream = System.IO.File.OpenRead(File(file)))
+            {
+                return parser.SupportVersion(stream);
+            }
         }
 
         public static XDocument Export(Data data)

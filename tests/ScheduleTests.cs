@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml.Linq;
 using RegistryImport.CommonLib.DataSaver;
 using RegistryImport.DataExport;
-using RegistryImport.DataImport.FileParser;
 using RegistryImport.DataImport.FileParser.ScheduleFileParser;
 using Xunit;
 
@@ -41,12 +40,12 @@ namespace RegistryImport.Tests
         [Fact]
         public void EachArchiveIsTakenByItsOwnParserAndOneWithoutRoomPagesIsRefused()
         {
-            Assert.True(Supports(new ScheduleFileParserV1(new Data()), "schedule_v1.zip"));
+            Assert.True(Import.Supports(new ScheduleFileParserV1(new Data()), "schedule_v1.zip"));
             var v1 = new ScheduleFileParserV1(new Data());
-            Assert.False(Supports(v1, "schedule_v2.zip"));
+            Assert.False(Import.Supports(v1, "schedule_v2.zip"));
             Assert.Equal(2, v1.GetLastError());
-            Assert.True(Supports(new ScheduleFileParserV2(new Data()), "schedule_v2.zip"));
-            Assert.False(Supports(new ScheduleFileParserV2(new Data()), "schedule_v1.zip"));
+            Assert.True(Import.Supports(new ScheduleFileParserV2(new Data()), "schedule_v2.zip"));
+            Assert.False(Import.Supports(new ScheduleFileParserV2(new Data()), "schedule_v1.zip"));
 
             var reader = Import.Schedule(new Data());
             Assert.True(reader.Validate(Import.File("schedule_v2.zip")));
@@ -92,14 +91,6 @@ namespace RegistryImport.Tests
             finally
             {
                 File.Delete(csv);
-            }
-        }
-
-        private static bool Supports(IFileParser parser, string file)
-        {
-            using (var stream = File.OpenRead(Import.File(file)))
-            {
-                return parser.SupportVersion(stream);
             }
         }
     }

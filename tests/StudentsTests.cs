@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using RegistryImport.DataExport;
-using RegistryImport.DataImport.FileParser;
 using RegistryImport.DataImport.FileParser.StudentsFileParser;
 using RegistryImport.DataImport.FileReader;
 using RegistryImport.DataImport.LoginAlgorithm;
@@ -59,10 +57,10 @@ namespace RegistryImport.Tests
         [Fact]
         public void PupilsFileIsTakenByItsOwnParserVersionAndIncompleteOneIsRefused()
         {
-            Assert.True(Supports(new StudentsFileParserV1(new Data()), "students_v1.sou"));
-            Assert.False(Supports(new StudentsFileParserV1(new Data()), "students_v2.sou"));
-            Assert.True(Supports(new StudentsFileParserV2(new Data()), "students_v2.sou"));
-            Assert.False(Supports(new StudentsFileParserV2(new Data()), "students_v1.sou"));
+            Assert.True(Import.Supports(new StudentsFileParserV1(new Data()), "students_v1.sou"));
+            Assert.False(Import.Supports(new StudentsFileParserV1(new Data()), "students_v2.sou"));
+            Assert.True(Import.Supports(new StudentsFileParserV2(new Data()), "students_v2.sou"));
+            Assert.False(Import.Supports(new StudentsFileParserV2(new Data()), "students_v1.sou"));
 
             var reader = Import.Students(new Data());
             Assert.False(reader.Validate(Import.File("students_bad.sou")));
@@ -100,14 +98,6 @@ namespace RegistryImport.Tests
             schedule.DataUniqueId = uniqueId;
             schedule.Parse(Import.File("trio/schedule.zip"));
             return schedule.GetLastError();
-        }
-
-        private static bool Supports(IFileParser parser, string file)
-        {
-            using (var stream = File.OpenRead(Import.File(file)))
-            {
-                return parser.SupportVersion(stream);
-            }
         }
     }
 }

@@ -338,7 +338,7 @@ namespace RegistryImport
         int error = 0;
         // The order is fixed: sheet, then students, then schedule. Each stage runs only if the
         // previous one returned true. The chain stops as soon as the accumulated flags contain
-        // DataWithoutConnection.
+        // DATA_NO_CONNECTIONS.
         if (this.LoadSheetFile() == true)
         {
           // Errors are bit flags combined with OR. For example, 32 | 128 = 160 carries both "no
@@ -347,8 +347,8 @@ namespace RegistryImport
           if (this.LoadStudentsFile() == true)
           {
             error |= GetLastFileReaderError();
-            // This masks out a single flag. Other flags, such as UnrecognizedData, do not stop the
-            // next stage.
+            // This masks out a single flag. Other flags, such as UNRECOGNIZED_DATA_IN_INPUT_FILE,
+            // do not stop the next stage.
             if ((error & (int)FileReaderError.DATA_NO_CONNECTIONS) != (int)FileReaderError.DATA_NO_CONNECTIONS)
             {
               if (this.LoadScheduleFile() == true)
@@ -359,7 +359,7 @@ namespace RegistryImport
                   try
                   {
                     // Groups are sorted just before writing. Any exception from sorting or writing
-                    // replaces all collected flags with ExportError alone.
+                    // replaces all collected flags with UNKNOWN_ERROR alone.
                     new GroupComparer().Sort(xmlData.Groups);
                     xmlData.ExportToXML(outputFilePath.Text);
                   }

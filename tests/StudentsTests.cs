@@ -55,6 +55,29 @@ namespace RegistryImport.Tests
         }
 
         [Fact]
+        public void TimetableRefusedBesideAnotherSchoolsSheetIsJoinedOnTheNextExport()
+        {
+            var data = new Data();
+            IFileReader sheet = Import.Sheet(data), schedule = Import.Schedule(data);
+            Assert.True(schedule.Validate(Import.File("trio/schedule.zip")));
+            schedule.CheckDataSourcesConnections = true;
+            Func<string, int> exportAfter = sheetFile =>
+            {
+                data.Clear();
+                Assert.True(sheet.Validate(Import.File(sheetFile)));
+                sheet.DataUniqueId = 0;
+                Assert.True(sheet.Parse(Import.File(sheetFile)));
+                schedule.DataUniqueId = sheet.DataUniqueId;
+                schedule.Parse(Import.File("trio/schedule.zip"));
+                return schedule.GetLastError() & 32;
+            };
+
+            Assert.Equal(32, exportAfter("sheet_ok.xml"));
+            Assert.Equal(0, exportAfter("trio/sheet.xml"));
+            Assert.NotEmpty(Import.Export(data).Descendants("lesson"));
+        }
+
+        [Fact]
         public void PupilsFileIsTakenByItsOwnParserVersionAndIncompleteOneIsRefused()
         {
             Assert.True(Import.Supports(new StudentsFileParserV1(new Data()), "students_v1.sou"));

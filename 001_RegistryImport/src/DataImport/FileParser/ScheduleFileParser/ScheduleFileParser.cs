@@ -336,6 +336,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
             string logPrefix = "Parse()";
             bool result = true;
             UnrecognizedData.Clear();
+            LastError = 0;
 
             // extract teachers
             if (LoadTeachers(fileStream) == true && LoadRooms(fileStream) == true)

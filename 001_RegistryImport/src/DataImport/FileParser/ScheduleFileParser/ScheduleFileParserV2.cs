@@ -258,6 +258,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
             string logBase = "Parse()";
             bool processed = true;
             UnrecognizedData.Clear();
+            LastError = 0;
 
             // The && short-circuits, so rooms are not loaded when teachers fail. Room lessons must
             // exist before the schedules are read, because UpdateGroup, UpdateTeacher and

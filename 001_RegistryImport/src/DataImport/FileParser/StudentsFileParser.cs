@@ -137,13 +137,10 @@ namespace RegistryImport.DataImport.FileParser
                 {
                     XDocument xmlDoc = Load(fileStream);
                     
-                    // A src list holds what this file created and a dst list holds what this file
-                    // reused from earlier imports. The final check requires that this file created
-                    // nothing, i.e. that all it refers to was already loaded.
+                    // A src list holds what this file created. The final check requires that this
+                    // file created nothing, i.e. that all it refers to was already loaded.
                     var srcSchools = new System.Collections.Generic.List<School>();
-                    var dstSchools = new System.Collections.Generic.List<School>();
                     var srcGroups = new System.Collections.Generic.List<Group>();
-                    var dstGroups = new System.Collections.Generic.List<Group>();
 
                     var students = xmlDoc.Descendants("UCZEN").ToList();
                     foreach (var student_d in students)
@@ -688,11 +685,6 @@ namespace RegistryImport.DataImport.FileParser
                                 else
                                 {
                                     school = candidate_school;
-                                    // Reference comparison: each reused school is recorded once.
-                                    if (dstSchools.Find(s => s == school) == null)
-                                    {
-                                        dstSchools.Add(school);
-                                    }
                                 }
                                 // przypisz ucznia do szkoly
                                 student.School = school;
@@ -724,13 +716,6 @@ namespace RegistryImport.DataImport.FileParser
                                             if (isCreated)
                                             {
                                                 srcGroups.Add(levelGroup);
-                                            }
-                                            else
-                                            {
-                                                if (dstGroups.Find(g => g == levelGroup) == null)
-                                                {
-                                                    dstGroups.Add(levelGroup);
-                                                }
                                             }
 
                                             // z poziomu kształcenia sakładaj grupę właściwą ucznia (odpowiednik klasy) i dodaj powiązanie z uczniiem

@@ -343,18 +343,13 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
             {
                 try
                 {
-                    // Each "all…" list collects entities created during this parse. Each
-                    // "…WithConnection" list collects entities that already existed in
-                    // DataContainer and were referenced again. The check at the end reports any
-                    // entity that had to be created.
+                    // Each "all…" list collects entities created during this parse. The check at
+                    // the end reports any entity that had to be created.
                     List<Subject> allSubjects = new List<Subject>();
-                    List<Subject> allSubjectsWithConnection = new List<Subject>();
 
                     List<Teacher> allTeachers = new List<Teacher>();
-                    List<Teacher> allTeachersWithConnection = new List<Teacher>();
 
                     List<Group> allGroups = new List<Group>();
-                    List<Group> allGroupsWithConnection = new List<Group>();
 
                     // get files with schedules
                     IDictionary dictionary = ZipContainer.GetFiles(fileStream, SchedulesFolderName, ScheduleFileNameFilter);
@@ -396,15 +391,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                             {
                                 allGroups.Add(levelGroup);
                             }
-                            else
-                            {
-                                // Reference equality keeps each reused group in the list only
-                                // once.
-                                if (allGroupsWithConnection.Find(g => { return g == levelGroup; }) == null)
-                                {
-                                    allGroupsWithConnection.Add(levelGroup);
-                                }
-                            }
 
                             // extract class group from level group
                             regex = new Regex(this.GetClassGroupFilter());
@@ -432,13 +418,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                     DataContainer.Groups.Add(classGroup);
 
                                     allGroups.Add(classGroup);
-                                }
-                                else
-                                {
-                                    if (allGroupsWithConnection.Find(g => { return g == classGroup; }) == null)
-                                    {
-                                        allGroupsWithConnection.Add(classGroup);
-                                    }
                                 }
                             }
                         }
@@ -604,10 +583,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 
                                                         allSubjects.Add(subject);
                                                     }
-                                                    else
-                                                    {
-                                                        allSubjectsWithConnection.Add(subject);
-                                                    }
 
                                                     lesson.Subject = subject;
                                                 }
@@ -632,13 +607,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                     if (teacherIsNew == true)
                                                     {
                                                         allTeachers.Add(teacher);
-                                                    }
-                                                    else
-                                                    {
-                                                        if (teacher != null)
-                                                        {
-                                                            allTeachersWithConnection.Add(teacher);
-                                                        }
                                                     }
 
                                                     // assigne teacher to lesson
@@ -719,13 +687,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                             DataContainer.Groups.Add(group);
 
                                                             allGroups.Add(group);
-                                                        }
-                                                        else
-                                                        {
-                                                            if (allGroupsWithConnection.Find(g => { return g == group; }) == null)
-                                                            {
-                                                                allGroupsWithConnection.Add(group);
-                                                            }
                                                         }
 
                                                         // assigne the group to the teacher
@@ -853,10 +814,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 
                                                     allSubjects.Add(subject);
                                                 }
-                                                else
-                                                {
-                                                    allSubjectsWithConnection.Add(subject);
-                                                }
 
                                                 lesson.Subject = subject;
                                             }
@@ -878,13 +835,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                 if (teacherIsNew == true)
                                                 {
                                                     allTeachers.Add(teacher);
-                                                }
-                                                else
-                                                {
-                                                    if (teacher != null)
-                                                    {
-                                                        allTeachersWithConnection.Add(teacher);
-                                                    }
                                                 }
 
                                                 // assigne teacher to lesson
@@ -965,13 +915,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                         DataContainer.Groups.Add(group);
 
                                                         allGroups.Add(group);
-                                                    }
-                                                    else
-                                                    {
-                                                        if (allGroupsWithConnection.Find(g => { return g == group; }) == null)
-                                                        {
-                                                            allGroupsWithConnection.Add(group);
-                                                        }
                                                     }
 
                                                     // assigne the group to the teacher

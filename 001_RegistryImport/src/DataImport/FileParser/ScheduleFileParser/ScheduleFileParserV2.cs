@@ -267,15 +267,11 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
             {
                 try
                 {
-                    // The "new" lists hold objects created in this run. The "old" lists hold
-                    // existing objects reused here. The connection check at the end reports any
-                    // object that had to be created.
+                    // The "new" lists hold objects created in this run. The connection check at
+                    // the end reports any object that had to be created.
                     List<Subject> newSubjects = new List<Subject>();
-                    List<Subject> oldSubjects = new List<Subject>();
                     List<Teacher> newTeachers = new List<Teacher>();
-                    List<Teacher> oldTeachers = new List<Teacher>();
                     List<Group> newGroups = new List<Group>();
-                    List<Group> oldGroups = new List<Group>();
 
                     IDictionary schedules = ZipContainer.GetFiles(
                         fileStream, SchedulesFolderName, ScheduleFileNameFilter
@@ -312,15 +308,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                 {
                                     newGroups.Add(levelGroup);
                                 }
-                                else
-                                {
-                                    // Reference comparison, so each reused level group is listed
-                                    // only once.
-                                    if (oldGroups.Find(g => g == levelGroup) == null)
-                                    {
-                                        oldGroups.Add(levelGroup);
-                                    }
-                                }
 
                                 regex = new Regex(GetClassGroupFilter());
                                 var classMatch = regex.Match(className);
@@ -350,13 +337,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                         DataContainer.Groups.Add(classGroup);
 
                                         newGroups.Add(classGroup);
-                                    }
-                                    else
-                                    {
-                                        if (!oldGroups.Any(g => g == classGroup))
-                                        {
-                                            oldGroups.Add(classGroup);
-                                        }
                                     }
                                 }
                             }
@@ -484,13 +464,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 
                                                                 newSubjects.Add(subject);
                                                             }
-                                                            else
-                                                            {
-                                                                // Unlike groups, reused subjects may be listed more
-                                                                // than once. The final check only asks whether any
-                                                                // of them is missing from the new list.
-                                                                oldSubjects.Add(subject);
-                                                            }
                                                             lesson.Subject = subject;
                                                         }
 
@@ -511,16 +484,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                             if (isNewTeacher)
                                                             {
                                                                 newTeachers.Add(teacher);
-                                                            }
-                                                            else
-                                                            {
-                                                                // PrepareTeacher may return null for an existing
-                                                                // code. The null check keeps nulls out of the old
-                                                                // list.
-                                                                if (teacher != null)
-                                                                {
-                                                                    oldTeachers.Add(teacher);
-                                                                }
                                                             }
 
                                                             // lesson is set only after a subject span has been
@@ -602,13 +565,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                                     DataContainer.Groups.Add(group);
 
                                                                     newGroups.Add(group);
-                                                                }
-                                                                else
-                                                                {
-                                                                    if (oldGroups.Find(g => g == @group) == null)
-                                                                    {
-                                                                        oldGroups.Add(group);
-                                                                    }
                                                                 }
 
                                                                 log.Debug(logBase + "Assign group to the teacher");
@@ -721,10 +677,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 
                                                             newSubjects.Add(subject);
                                                         }
-                                                        else
-                                                        {
-                                                            oldSubjects.Add(subject);
-                                                        }
                                                         lesson.Subject = subject;
                                                     }
 
@@ -743,13 +695,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                         if (isNewTeacher)
                                                         {
                                                             newTeachers.Add(teacher);
-                                                        }
-                                                        else
-                                                        {
-                                                            if (teacher != null)
-                                                            {
-                                                                oldTeachers.Add(teacher);
-                                                            }
                                                         }
 
                                                         lesson.Teacher = teacher;
@@ -817,13 +762,6 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                                 DataContainer.Groups.Add(group);
 
                                                                 newGroups.Add(group);
-                                                            }
-                                                            else
-                                                            {
-                                                                if (oldGroups.Find(g => g == @group) == null)
-                                                                {
-                                                                    oldGroups.Add(group);
-                                                                }
                                                             }
 
                                                             log.Debug(logBase + "Assign group to the teacher");

@@ -31,12 +31,9 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                 XDocument doc = Load(fileStream);
 
                 // "added" lists hold schools and level groups created by this file, and they feed
-                // the link check at the end. "check" lists hold ones that already existed when
-                // matched.
+                // the link check at the end.
                 var addedSchoolsList = new System.Collections.Generic.List<School>();
-                var checkSchoolsList = new System.Collections.Generic.List<School>();
                 var addedLevelGroupsSchoolsList = new System.Collections.Generic.List<Group>();
-                var checkLevelGroupsSchoolsList = new System.Collections.Generic.List<Group>();
 
                 var studentQuery = from node in doc.Descendants("UCZEN") select node;
 
@@ -466,12 +463,6 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                             else
                             {
                                 school = checkSchool;
-
-                                // A reused school is recorded once for the link check.
-                                if (checkSchoolsList.Find(s => s == school) == null)
-                                {
-                                    checkSchoolsList.Add(school);
-                                }
                             }
 
                             student.School = school;
@@ -490,13 +481,6 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                                     if (newLevelGroup)
                                     {
                                         addedLevelGroupsSchoolsList.Add(levelGroup);
-                                    }
-                                    else
-                                    {
-                                        if (checkLevelGroupsSchoolsList.Find(g => g == levelGroup) == null)
-                                        {
-                                            checkLevelGroupsSchoolsList.Add(levelGroup);
-                                        }
                                     }
 
                                     attr = lviewitem.ElementAt(0).Attribute("symbol");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Xml.Linq;
 using RegistryImport.DataExport;
 using RegistryImport.DataImport.FileParser;
@@ -26,6 +27,44 @@ namespace RegistryImport.Tests
         public static string File(string name)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name);
+        }
+
+        /// <summary>
+        /// A copy of a data file, in the output folder, with each old text (where it first stands)
+        /// replaced by the new text that follows it.
+        /// </summary>
+        public static string Edited(string name, params string[] replacements)
+        {
+            string path = File("edited_" + Path.GetFileName(name));
+            System.IO.File.WriteAllText(path, Replace(System.IO.File.ReadAllText(File(name)), replacements));
+            return path;
+        }
+
+        /// <summary>
+        /// A copy of a timetable archive with one page of its folder plany edited as Edited does.
+        /// </summary>
+        public static string EditedZip(string name, string page, params string[] replacements)
+        {
+            string path = File("edited_" + Path.GetFileName(name));
+            using (var zip = Ionic.Zip.ZipFile.Read(File(name)))
+            {
+                var html = new MemoryStream();
+                zip["plany/" + page].Extract(html);
+                zip.UpdateEntry("plany/" + page, Replace(Encoding.UTF8.GetString(html.ToArray()), replacements), new UTF8Encoding(false));
+                zip.Save(path);
+            }
+            return path;
+        }
+
+        private static string Replace(string text, string[] replacements)
+        {
+            for (int i = 0; i < replacements.Length; i += 2)
+            {
+                int at = text.IndexOf(replacements[i], StringComparison.Ordinal);
+                Xunit.Assert.True(at >= 0, replacements[i]);
+                text = text.Remove(at, replacements[i].Length).Insert(at, replacements[i + 1]);
+            }
+            return text;
         }
 
         public static IFileReader Sheet(Data data)

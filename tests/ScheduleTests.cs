@@ -37,6 +37,35 @@ namespace RegistryImport.Tests
             Assert.StartsWith("inf JK 12 1a- inf-2/2", split[1]);
         }
 
+        [Theory]
+        [InlineData("schedule_v1.zip")]
+        [InlineData("schedule_v2.zip")]
+        public void PageWithTwoImagesOnALineAndACellOpenedByAHashCodeIsRead(string file)
+        {
+            string image = "<img src=\"../images/pusty.gif\" height=\"80\" width=\"1\">", cell = "<td class=\"l\"><span class=\"p\">pol</span>";
+            string archive = Import.EditedZip(file, "o1.html", image, image + image, cell, cell.Replace("<span", "<span class=\"p\">#1</span> <span"));
+            var data = new Data();
+            var reader = Import.Schedule(data);
+            Assert.True(reader.Validate(archive));
+            Assert.True(reader.Parse(archive));
+
+            Assert.Equal(17, Import.Export(data).Descendants("lesson").Count());
+        }
+
+        [Theory]
+        [InlineData("schedule_v1.zip")]
+        [InlineData("schedule_v2.zip")]
+        public void LaterRoomPageWithoutTitleFailsTheParse(string file)
+        {
+            // Validation reads only the first room page.
+            string archive = Import.EditedZip(file, "s3.html", "<span class=\"tytulnapis\">", "<span>");
+            var reader = Import.Schedule(new Data());
+            Assert.True(reader.Validate(archive));
+
+            Assert.False(reader.Parse(archive));
+            Assert.Equal(8, reader.GetLastError());
+        }
+
         [Fact]
         public void EachArchiveIsTakenByItsOwnParserAndOneWithoutRoomPagesIsRefused()
         {

@@ -46,6 +46,21 @@ namespace RegistryImport.Tests
         }
 
         [Fact]
+        public void ClassWhoseTutorIsNoTeacherIsReadWithoutATutor()
+        {
+            string sheet = Import.Edited("sheet_ok.xml", "imie_w=\"Jan\" nazwisko_w=\"Nowak\"", "imie_w=\"Jan\" nazwisko_w=\"Nieznany\"");
+            var data = new Data();
+            var reader = Import.Sheet(data);
+            Assert.True(reader.Validate(sheet));
+            Assert.True(reader.Parse(sheet));
+
+            var leaders = Import.Export(data).Descendants("group").Where(g => (string)g.Attribute("type") == "C")
+                .ToDictionary(g => (string)g.Attribute("name"), g => g.Descendants("bind_leader").Count());
+            Assert.Equal(0, leaders["Klasa 2a"]);
+            Assert.Equal(1, leaders["Klasa 1a"]);
+        }
+
+        [Fact]
         public void FileOfAnotherKindOrVersionIsNotASheet()
         {
             Assert.False(Import.Sheet(new Data()).Validate(Import.File("students_v1.sou")));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -46,6 +47,70 @@ namespace RegistryImport.Tests
 
             Assert.Equal("jz25143get.SP1", data.Students.Single(s => s.Name == "Jakub").Login);
             Assert.All(data.Students, s => Assert.Matches(new Regex(@"^[a-z]{2}\d{4}[0-9a-z]{1,4}\.SP1$"), s.Login));
+
+            // A pupil born in 2006 has a PESEL that starts with 0.
+            var bornIn2006 = new Data();
+            ExportTogether(bornIn2006, Import.Edited("trio/students.sou", "pesel=\"16251412370\"", "pesel=\"06251412370\""), new LoginFronterAlgorithm(), "SP1");
+            XElement jakub = Import.Export(bornIn2006).Descendants("student").Single(s => (string)s.Attribute("name") == "Jakub");
+            Assert.Equal("06251412370", (string)jakub.Attribute("pesel"));
+            Assert.Equal("jz25141b91.SP1", (string)jakub.Attribute("login"));
+        }
+
+        [Fact]
+        public void PupilWithoutFirstNameGetsNoLoginAndOneWithoutClassNumberKeepsItsClass()
+        {
+            var data = new Data();
+            string students = Import.Edited("trio/students.sou", "imie=\"Jakub\" ", "", "nr_dz=\"2\" ", "");
+            Assert.Equal(128, ExportTogether(data, students, new LoginNameAndSurnameAlgorithm(), null));
+            XDocument xml = Import.Export(data);
+
+            var pupils = xml.Descendants("student").ToDictionary(s => (string)s.Attribute("surname"));
+            Assert.Equal("", (string)pupils["Zając"].Attribute("login"));
+            Assert.Equal("zofialis", (string)pupils["Lis"].Attribute("login"));
+            string classId = (string)xml.Descendants("group").Single(g => (string)g.Attribute("name") == "Klasa 1a").Attribute("id");
+            Assert.Equal(classId, (string)pupils["Lis"].Descendants("bind_group").Single().Attribute("id"));
+        }
+
+        [Fact]
+        public void ExportUnderDayMonthYearSettingsWritesIsoDates()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("pl-PL");
+            try
+            {
+                var data = new Data();
+                var reader = Import.Students(data);
+                Assert.True(reader.Validate(Import.File("students_v1.sou")));
+                Assert.True(reader.Parse(Import.File("students_v1.sou")));
+                XDocument xml = Import.Export(data);
+
+                Assert.Matches(@"^\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d$", (string)xml.Root.Attribute("created"));
+                Assert.Equal("2016-05-14", (string)xml.Descendants("student").Single(s => (string)s.Attribute("name") == "Jakub").Attribute("birth_date"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void EachGuardianGetsTheAddressInItsOwnRecord()
+        {
+            Func<string, Dictionary<string, string>> cities = file =>
+            {
+                var data = new Data();
+                var reader = Import.Students(data);
+                Assert.True(reader.Validate(file));
+                Assert.True(reader.Parse(file));
+                return Import.Export(data).Descendants("guardian").ToDictionary(g => (string)g.Attribute("name"), g => (string)g.Attribute("city"));
+            };
+
+            var v1 = cities(Import.File("students_v1.sou"));
+            Assert.Equal("Kraków", v1["Anna"]);
+            Assert.Equal("Wieliczka", v1["Marek"]);
+            var v2 = cities(Import.Edited("students_v2.sou", "</OPIEKUN>", "</OPIEKUN><OPIEKUN imie=\"Ewa\" nazwisko=\"Kowalska\"><ADRES_O miejscowosc=\"Sopot\"/></OPIEKUN>"));
+            Assert.Equal("Gdańsk", v2["Tomasz"]);
+            Assert.Equal("Sopot", v2["Ewa"]);
         }
 
         [Fact]

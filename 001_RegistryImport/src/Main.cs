@@ -215,15 +215,15 @@ namespace RegistryImport
     }
 
     /// <summary>
-    /// Parses the sheet file, if one is set, continuing the id sequence from uniqueId. It returns
-    /// true when no path is set, so a missing sheet does not stop the later stages.
+    /// Parses the sheet file, if an accepted one is set, continuing the id sequence from uniqueId.
+    /// It returns true when none is set, so a missing sheet does not stop the later stages.
     /// </summary>
     private bool LoadSheetFile()
     {
       bool fileValid = true;
 
       // ARKUSZ!!
-      if (sheetFilePath.Text != string.Empty)
+      if (sheetFilePath.Text != string.Empty && this.ValidSheetFile)
       {
         // Seed the reader with the current id and read back the highest id it reached. This keeps
         // ids from different files from overlapping.
@@ -294,7 +294,7 @@ namespace RegistryImport
     private bool LoadScheduleFile()
     {
       bool fileValid = true;
-      if (scheduleFilePath.Text != string.Empty)
+      if (scheduleFilePath.Text != string.Empty && this.ValidScheduleFile)
       {
         ScheduleFileReader.DataUniqueId = this.uniqueId;
         fileValid = ScheduleFileReader.Parse(scheduleFilePath.Text);
@@ -335,6 +335,8 @@ namespace RegistryImport
         // dropped, so pressing export twice does not duplicate records.
         this.uniqueId = 0;
         this.xmlData.Clear();
+        // Only the readers used by this export report their errors.
+        this.currentFileReader = null;
         int error = 0;
         // The order is fixed: sheet, then students, then schedule. Each stage runs only if the
         // previous one returned true. The chain stops as soon as the accumulated flags contain
@@ -437,6 +439,10 @@ namespace RegistryImport
               break;
             case (int)FileReaderError.UNKNOWN_ERROR:
             case (int)FileReaderError.PARSE_ERROR:
+            case (int)FileReaderError.FILE_DOESNT_EXISTS:
+            case (int)FileReaderError.FILE_VERSION_UNSUPPORTED:
+            case (int)FileReaderError.INCORRECT_INPUT_FILE:
+            case (int)FileReaderError.FILE_CANNOT_READ:
               MessageBox.Show("Wystąpił błąd podczas próby eksportu danych.\n\nDane nie zostały zapisane w pliku eksportowym.", "Zapis", MessageBoxButtons.OK, MessageBoxIcon.Error);
               break;
           }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Xml.Serialization;
 
@@ -52,11 +53,9 @@ namespace RegistryImport.DataExport
         [XmlAttribute("created")]
         public string CreatedAsString
         {
-            // Both parts use the current culture, so the written text changes with regional
-            // settings, and the setter's DateTime.Parse reads it back under the culture it runs
-            // in.
-            get { return created.ToShortDateString() + "T" + created.ToLongTimeString(); }
-            set { created = DateTime.Parse(value); }
+            // Written and read as an xsd:dateTime, whatever the regional settings.
+            get { return created.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture); }
+            set { created = DateTime.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         [XmlAttribute("xsd_version")]

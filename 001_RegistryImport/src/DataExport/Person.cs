@@ -179,10 +179,10 @@ namespace RegistryImport.DataExport
             }
             set
             {
-                // Only positive 11-digit values are stored. Anything else, null included, is
-                // silently ignored and the old value is kept. Since a long has no leading zeros, a
-                // PESEL starting with 0 has only 10 digits and is rejected.
-                if (value > 0 && value != null && value.ToString().Length == 11)
+                // Only positive values of at most 11 digits are stored, a PESEL that starts with
+                // 0 included. Anything else, null included, is silently ignored and the old value
+                // is kept.
+                if (value > 0 && value != null && value.Value.ToString("D11").Length == 11)
                 {
                     pesel = value;
                 }
@@ -198,7 +198,7 @@ namespace RegistryImport.DataExport
             get
             {
                 if (pesel == null) return null;
-                else return pesel.ToString();
+                else return pesel.Value.ToString("D11");
             }
             set
             {

@@ -194,15 +194,13 @@ namespace RegistryImport.DataExport
         [XmlIgnore]
         public Address Address
         {
-            // Creates an empty Address on first read, so this getter never returns null. The
-            // setter discards its value, so the address can only be filled through the returned
-            // object.
+            // Creates an empty Address on first read, so this getter never returns null.
             get {
                 if (address == null)
                     address = new Address();
                 return address;
             }
-            set { }
+            set { address = value; }
         }
         [XmlIgnore]
         public Group Group

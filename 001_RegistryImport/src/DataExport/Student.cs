@@ -3,6 +3,7 @@ namespace RegistryImport.DataExport
     using RegistryImport.DataExport.CommonClass;
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Xml.Serialization;
 
     /// <summary>
@@ -132,11 +133,9 @@ namespace RegistryImport.DataExport
         {
             get
             {
-                // ToShortDateString uses the current culture, and so does DateTime.Parse in the
-                // setter. Output written under one regional setting may fail to parse or change
-                // meaning under another.
+                // Written and read as an xsd:date, whatever the regional settings.
                 if (birthDate == null) return null;
-                else return birthDate.Value.ToShortDateString();
+                else return birthDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             }
             set
             {
@@ -146,7 +145,7 @@ namespace RegistryImport.DataExport
                 }
                 else
                 {
-                    birthDate = DateTime.Parse(value);
+                    birthDate = DateTime.Parse(value, CultureInfo.InvariantCulture);
                 }
             }
         }

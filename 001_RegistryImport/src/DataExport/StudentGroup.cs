@@ -94,15 +94,15 @@ namespace RegistryImport.DataExport
 		}
 
 		/// <summary>
-		/// Written only when Number has a value, so a membership without a number exports no id
-		/// attribute even if Group is set.
+		/// Written only when Group is set, so a membership without a number still exports the id
+		/// of its group.
 		/// </summary>
 		[XmlAttribute("id")]
 		public string GroupIdAsString
 		{
 			get
 			{
-				if (!number.HasValue)
+				if (group == null)
 				{
 					return null;
 				}

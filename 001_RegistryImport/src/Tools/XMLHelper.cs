@@ -25,9 +25,8 @@ namespace RegistryImport.Tools
             // Closes the reader and its underlying stream, so the Stream overload leaves the
             // caller's stream closed.
             streamReader.Close();
-            // Greedy match runs to the last quote-then-bracket on the line, so several tags on one
-            // line are closed only once.
-            Regex regex = new Regex("<meta.*\"[ ]*>");
+            // The match stays inside one tag, so each of several tags on one line is closed.
+            Regex regex = new Regex("<meta[^>]*\"[ ]*>");
             Int32 n = 0;
             MatchCollection mc = regex.Matches(data);
             foreach (Match m in mc) {
@@ -37,7 +36,7 @@ namespace RegistryImport.Tools
                 data = data.Insert(m.Index + n + m.Length - 1, "/");
                 ++n;
             }
-            regex = new Regex("<link.*\"[ ]*>");
+            regex = new Regex("<link[^>]*\"[ ]*>");
             n = 0;
             mc = regex.Matches(data);
             foreach (Match m in mc)
@@ -55,7 +54,7 @@ namespace RegistryImport.Tools
                 data = data.Insert(m.Index + n + m.Length - 1, "/");
                 ++n;
             }
-            regex = new Regex("<img.*\"[ ]*>");
+            regex = new Regex("<img[^>]*\"[ ]*>");
             n = 0;
             mc = regex.Matches(data);
             foreach (Match m in mc)

@@ -192,8 +192,8 @@ namespace RegistryImport.UI
                         this.dataGrid.Columns.Remove(column);
                         this.dataGrid.Columns.Insert(pos, column);
                         column.DisplayIndex = pos;
+                        pos++;
                     }
-                    pos++;
                 }
             }
         }        

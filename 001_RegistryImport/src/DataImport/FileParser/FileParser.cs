@@ -241,7 +241,7 @@ namespace RegistryImport.DataImport.FileParser
             else
             {
                 // для группы указана школа, так что поищем допустимое
-                result = dataContainer.Groups.Find(g => g.Name == levelGroupName && g.Attr == name && g.School.Id == school.Id && g.Type == GroupType.Level);
+                result = dataContainer.Groups.Find(g => g.Name == levelGroupName && g.Attr == name && g.School != null && g.School.Id == school.Id && g.Type == GroupType.Level);
                 // With a known school, the new level hangs under the group that PrepareSchool made
                 // for that school.
                 schoolGroup = school.Group;

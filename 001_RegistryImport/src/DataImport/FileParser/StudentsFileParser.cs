@@ -473,7 +473,7 @@ namespace RegistryImport.DataImport.FileParser
                                     DataContainer.Guardians.Add(guard);
 
                                     // załaduj adres do opiekuna
-                                    addresses = student_d.Descendants("ADRES_O").ToList();
+                                    addresses = guard_d.Descendants("ADRES_O").ToList();
                                     if (addresses.Count() == 1)
                                     {
                                         srcAttribute = addresses[0].Attribute("miejscowosc");

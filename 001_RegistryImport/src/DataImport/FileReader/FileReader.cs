@@ -175,7 +175,7 @@ namespace RegistryImport.DataImport.FileReader
 
                 // The file is reopened for every candidate parser, so each one reads from the
                 // start of the stream.
-                using (FileStream stream = new FileStream(filePath, FileMode.Open))
+                using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
                     // The parser is kept even when it rejects the file, so after a failed
                     // Validate, GetLastError and Parse refer to the last parser tried.
@@ -212,7 +212,7 @@ namespace RegistryImport.DataImport.FileReader
                 identifiedParser.CheckDataSourcesConnections = this.checkDataSourcesConnections;
                 identifiedParser.DataUniqueId = this.dataUniqueId;
 
-                using (FileStream stream = new FileStream(filePath, FileMode.Open))
+                using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
                     success = identifiedParser.Parse(stream);
                     // The parser's id is read back after parsing, so a later reader can continue

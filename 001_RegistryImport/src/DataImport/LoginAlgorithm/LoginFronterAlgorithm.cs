@@ -30,7 +30,7 @@ namespace RegistryImport.DataImport.LoginAlgorithm
             {
                 if ((personData.Pesel != null) && (personData.Pesel > 0) && (personData.Pesel != null))
                 {
-                    if ((personData.Pesel.ToString().Length == 11) && (personInstitution != null) && !String.IsNullOrEmpty(personInstitution.Abbr)) // Pesel jest liczbą 11- znakową
+                    if ((personData.Pesel.Value.ToString("D11").Length == 11) && (personInstitution != null) && !String.IsNullOrEmpty(personInstitution.Abbr)) // Pesel jest liczbą 11- znakową
                     {
                         // Baza konwersji - tablica znaków w systemie o podstawie 36
                         String conversion = "0123456789abcdefghijklmnopqrstuvwxyz";
@@ -65,9 +65,9 @@ namespace RegistryImport.DataImport.LoginAlgorithm
 
                         // Konwersja na małe znak, zgodnie z wymogami algorytmu
                         generatedLogin = generatedLogin.ToLower();
-                        generatedLogin += personData.Pesel.ToString().Substring(2, 4);
+                        generatedLogin += personData.Pesel.Value.ToString("D11").Substring(2, 4);
 
-                        int ppsPesel = int.Parse(personData.Pesel.ToString().Substring(0, 2) + personData.Pesel.ToString().Substring(6, 4));
+                        int ppsPesel = int.Parse(personData.Pesel.Value.ToString("D11").Substring(0, 2) + personData.Pesel.Value.ToString("D11").Substring(6, 4));
                         int remTmp = 0;
                         do
                         {

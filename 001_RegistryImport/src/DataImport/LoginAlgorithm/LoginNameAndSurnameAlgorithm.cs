@@ -22,14 +22,14 @@ namespace RegistryImport.DataImport.LoginAlgorithm
         {
             string login = String.Empty;
             // Do tworzenia loginu potrzebne istotnie występujące w danych elementy
-            if ((personData.Name != String.Empty) && (personData.Surname != String.Empty))
+            if (!String.IsNullOrEmpty(personData.Name) && !String.IsNullOrEmpty(personData.Surname))
             {
                 login = personData.Name.ToLower() + personData.Surname.ToLower();
 
                 Regex pattern = new Regex(login + "[1-9]*");
                 ArrayList loginUsedList = new ArrayList();
                 // Znalezienie loginów o powtarzającej się bazie, które są użyte w liście studentów
-                foreach(IPerson p in persons)
+                foreach(IPerson p in persons ?? new List<Student>())
                 {
                     if (p.Login != null)
                     {

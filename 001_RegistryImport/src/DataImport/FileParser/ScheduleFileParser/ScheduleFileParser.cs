@@ -609,8 +609,12 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                         allTeachers.Add(teacher);
                                                     }
 
-                                                    // assigne teacher to lesson
-                                                    lesson.Teacher = teacher;
+                                                    // assigne teacher to lesson; a "#" code that opens
+                                                    // the cell comes before any lesson
+                                                    if (lesson != null)
+                                                    {
+                                                        lesson.Teacher = teacher;
+                                                    }
                                                 }
                                                 #endregion // Extract teacher
 
@@ -838,7 +842,10 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                 }
 
                                                 // assigne teacher to lesson
-                                                lesson.Teacher = teacher;
+                                                if (lesson != null)
+                                                {
+                                                    lesson.Teacher = teacher;
+                                                }
                                             }
                                             #endregion // Extract teacher
 
@@ -1012,6 +1019,11 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                     LastError = ImportErrorCodes.EXCEPTION;
                     result = false;
                 }
+            }
+            else
+            {
+                // teachers or rooms failed to load, so the schedules were not read
+                result = false;
             }
 
             return result;

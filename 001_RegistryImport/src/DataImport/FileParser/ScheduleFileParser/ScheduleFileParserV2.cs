@@ -249,9 +249,9 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 
         /// <summary>
         /// Imports every class schedule page in the zip. Teachers and rooms are loaded first, and
-        /// if either load fails nothing else is parsed. Every new entity takes its Id from
-        /// ++DataUniqueId, so Ids stay unique across the whole import. Any exception overwrites
-        /// LastError with FileXmlFormatInvalid and makes the result false.
+        /// if either load fails nothing else is parsed and the result is false. Every new entity
+        /// takes its Id from ++DataUniqueId, so Ids stay unique across the whole import. Any
+        /// exception overwrites LastError with FileXmlFormatInvalid and makes the result false.
         /// </summary>
         public override bool Parse(Stream fileStream)
         {
@@ -487,9 +487,12 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                             }
 
                                                             // lesson is set only after a subject span has been
-                                                            // seen. A teacher span that comes before any subject
-                                                            // span in the cell would find lesson null here.
-                                                            lesson.Teacher = teacher;
+                                                            // seen, so a teacher span that comes before any
+                                                            // subject span in the cell has no lesson to join.
+                                                            if (lesson != null)
+                                                            {
+                                                                lesson.Teacher = teacher;
+                                                            }
                                                         }
 
                                                         // A group is resolved only when both subject and
@@ -697,7 +700,10 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                             newTeachers.Add(teacher);
                                                         }
 
-                                                        lesson.Teacher = teacher;
+                                                        if (lesson != null)
+                                                        {
+                                                            lesson.Teacher = teacher;
+                                                        }
                                                     }
 
                                                     if (subject != null && teacher != null)
@@ -865,6 +871,10 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                     LastError = FileParserError.FileXmlFormatInvalid;
                     processed = false;
                 }
+            }
+            else
+            {
+                processed = false;
             }
 
             return processed;

@@ -323,8 +323,9 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
                                 Teacher teacher = DataContainer.Teachers.Find(t => string.Compare(t.Name, groupLeaderName) == 0 && string.Compare(t.Surname, groupLeaderSurname) == 0);
 
                                 // Adds a tutor only once per class, even when the same ODDZIAL
-                                // appears several times.
-                                if (classGroup.Leaders.Find(cgl => cgl.Leader.Id == teacher.Id) == null)
+                                // appears several times; a tutor missing from the teachers is
+                                // left out.
+                                if (teacher != null && classGroup.Leaders.Find(cgl => cgl.Leader.Id == teacher.Id) == null)
                                 {
                                     // wychowawcy
                                     GroupLeader gl = new GroupLeader();

@@ -290,7 +290,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
 
                                 DataContainer.Guardians.Add(guardian);
 
-                                var addressGuardianQuery = from nodes in node.Descendants("ADRES_O") select nodes;
+                                var addressGuardianQuery = from nodes in nodesGuardianElem.Descendants("ADRES_O") select nodes;
 
                                 if (addressGuardianQuery.Count() == 1)
                                 {

@@ -116,6 +116,11 @@ namespace RegistryImport.Tests
                 string row = File.ReadAllText(csv);
                 Assert.StartsWith("\"Klasa 1a\";\"2\";\"08:55:00\";\"09:40:00\";\"", row);
                 Assert.EndsWith("\";\"wycieczka do muzeum\"", row);
+
+                // A quote in a cell's text is doubled, so the field does not end early.
+                lesson.Description = "wycieczka do \"Zachęty\"";
+                serializer.Serialize(csv);
+                Assert.EndsWith(";\"wycieczka do \"\"Zachęty\"\"\"", File.ReadAllText(csv));
             }
             finally
             {

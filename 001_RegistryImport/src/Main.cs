@@ -261,8 +261,9 @@ namespace RegistryImport
     }
 
     /// <summary>
-    /// Parses every accepted student file in the order it was selected. The return value is the
-    /// result of the last file parsed. Logins are generated once, after all files have been read.
+    /// Parses every accepted student file in the order it was selected. The first file that fails
+    /// stops the loop and its result is returned. Logins are generated once, after all files have
+    /// been read.
     /// </summary>
     private bool LoadStudentsFile()
     {
@@ -275,6 +276,10 @@ namespace RegistryImport
         {
           fileValid = StudentsFileReader.Parse(studentsFilePath);
           UpdateUniqueId(StudentsFileReader.DataUniqueId);
+          if (!fileValid)
+          {
+            break;
+          }
         }
 
         // for generating logins for students
@@ -335,6 +340,9 @@ namespace RegistryImport
         // dropped, so pressing export twice does not duplicate records.
         this.uniqueId = 0;
         this.xmlData.Clear();
+        // Connections are checked only against a sheet, or pupils, that are still chosen.
+        StudentsFileReader.CheckDataSourcesConnections &= this.ValidSheetFile;
+        ScheduleFileReader.CheckDataSourcesConnections &= this.ValidSheetFile || this.AnyValidStudentsFile;
         // Only the readers used by this export report their errors.
         this.currentFileReader = null;
         int error = 0;

@@ -23,7 +23,7 @@ namespace RegistryImport.CommonLib
         public static IDictionary GetFiles(Stream zipStream, string path, string searchPattern)
         {
             IDictionary fileList = new Dictionary<string, string>();
-            ZipFile zipFile = ReadZipFile(zipStream);
+            using (ZipFile zipFile = ReadZipFile(zipStream))
             foreach (ZipEntry entry in zipFile.Entries)
             {
                 // Wyszukuje ścieżkę zawierającą wzorzec - pierwsze zachodzenia upewnia w tym, że 
@@ -64,7 +64,7 @@ namespace RegistryImport.CommonLib
         /// <param name="path">Ścieżka w archiwum do pliku, który chcemy wyciągnąć.</param>
         /// <param name="extractedFile">Obiekt do którego chcemy wyciągnąć plik.</param>
         public static void ExtractFile(Stream zipStream, String path, System.IO.Stream extractedFile) {
-            ZipFile zipFile = ReadZipFile(zipStream);
+            using (ZipFile zipFile = ReadZipFile(zipStream))
             foreach (ZipEntry entry in zipFile.Entries)
             {
                 if (entry.FileName.IndexOf(path) > -1)

@@ -104,9 +104,9 @@ namespace RegistryImport.DataExport
         {
             get
             {
-                // Written in the current culture's long time pattern. This throws while StartTime
+                // Written as an xsd:time, the form the setter reads. This throws while StartTime
                 // is null.
-                return this.startTime.Value.ToLongTimeString();
+                return this.startTime.Value.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
             }
             set
             {
@@ -143,9 +143,9 @@ namespace RegistryImport.DataExport
         {
             get
             {
-                // Same rule as StartTimeAsString: current-culture long time, and it throws while
-                // EndTime is null.
-                return this.endTime.Value.ToLongTimeString();
+                // Same rule as StartTimeAsString: an xsd:time, and it throws while EndTime is
+                // null.
+                return this.endTime.Value.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
             }
             set
             {

@@ -28,8 +28,7 @@ namespace RegistryImport.CommonLib.DataSaver
             : base()
         {
             this.dataSeparator = @",";
-            // Every value is wrapped in double quotes. Quotes inside a value are not escaped, so
-            // such a value ends its field early.
+            // Every value is wrapped in double quotes; a quote inside a value is doubled.
             this.dataAppendFormat = "\"{0}\"";
         }
 
@@ -97,7 +96,7 @@ namespace RegistryImport.CommonLib.DataSaver
                             // Convert.ToString turns null into an empty string, so a missing value
                             // is written as "".
                             var val = Convert.ToString(prop.GetValue(item, null));
-                            line.AppendFormat(this.dataAppendFormat, val);
+                            line.AppendFormat(this.dataAppendFormat, val.Replace("\"", "\"\""));
 
                             if (j < base.DataNames.Count() - 1)
                             {

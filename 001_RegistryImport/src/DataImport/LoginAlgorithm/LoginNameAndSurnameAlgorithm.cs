@@ -26,7 +26,7 @@ namespace RegistryImport.DataImport.LoginAlgorithm
             {
                 login = personData.Name.ToLower() + personData.Surname.ToLower();
 
-                Regex pattern = new Regex(login + "[1-9]*");
+                Regex pattern = new Regex("^" + login + "[0-9]*$");
                 ArrayList loginUsedList = new ArrayList();
                 // Znalezienie loginów o powtarzającej się bazie, które są użyte w liście studentów
                 foreach(IPerson p in persons ?? new List<Student>())

@@ -1477,6 +1477,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
             catch
             {
                 LastError = ImportErrorCodes.EXCEPTION;
+                result = false;
             }
 
             return result;

@@ -379,8 +379,8 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
                                 attr = p.Attribute("klasa");
                                 // Only plans for this class's level are used. Both sides are
                                 // parsed as integers, so "02" matches level "2". If the class had
-                                // no klasa attribute, levelGroup is null here.
-                                if ((attr != null) && (attr.Value != String.Empty) && int.Parse(attr.Value) == int.Parse(levelGroup.Attr))
+                                // no klasa attribute, levelGroup is null here and no plan is used.
+                                if ((attr != null) && (attr.Value != String.Empty) && levelGroup != null && int.Parse(attr.Value) == int.Parse(levelGroup.Attr))
                                 {
                                     var elementsSubject = p.Descendants("PRZED").ToList();
 

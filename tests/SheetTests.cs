@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using RegistryImport.DataExport;
@@ -64,17 +63,7 @@ namespace RegistryImport.Tests
         public void FileOfAnotherKindOrVersionIsNotASheet()
         {
             Assert.False(Import.Sheet(new Data()).Validate(Import.File("students_v1.sou")));
-
-            string otherVersion = Path.GetTempFileName();
-            File.WriteAllText(otherVersion, File.ReadAllText(Import.File("sheet_ok.xml")).Replace("wersja_xsd=\"1.00\"", "wersja_xsd=\"2.00\""));
-            try
-            {
-                Assert.False(Import.Sheet(new Data()).Validate(otherVersion));
-            }
-            finally
-            {
-                File.Delete(otherVersion);
-            }
+            Assert.False(Import.Sheet(new Data()).Validate(Import.Edited("sheet_ok.xml", "wersja_xsd=\"1.00\"", "wersja_xsd=\"2.00\"")));
         }
 
         [Fact]

@@ -182,9 +182,10 @@ namespace RegistryImport.DataImport.FileReader
                     identifiedParser = parserInstance;
                     success = parserInstance.SupportVersion(stream);
 
-                    // Bit 4 of the parser's last error stops the search at once, without trying
-                    // the remaining parsers; any other error lets the next parser try.
-                    if (success || (identifiedParser.GetLastError() & 4) == 4)
+                    // The INCORRECT_INPUT_FILE flag of the parser's last error stops the search at
+                    // once, without trying the remaining parsers; any other error lets the next
+                    // parser try.
+                    if (success || (identifiedParser.GetLastError() & (int)FileReaderError.INCORRECT_INPUT_FILE) == (int)FileReaderError.INCORRECT_INPUT_FILE)
                     {
                         break;
                     }

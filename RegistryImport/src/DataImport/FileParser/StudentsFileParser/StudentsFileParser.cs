@@ -70,7 +70,7 @@ namespace RegistryImport.DataImport.FileParser
                             }
                             else
                             {
-                                LastError = 4;
+                                LastError = (int)FileReader.FileReaderError.INCORRECT_INPUT_FILE;
                                 result = false;
                                 // Stops at the first bad pupil, so LastError 4 reports only that
                                 // at least one pupil failed, not how many.
@@ -79,7 +79,7 @@ namespace RegistryImport.DataImport.FileParser
                         }
                         else
                         {
-                            LastError = 4;
+                            LastError = (int)FileReader.FileReaderError.INCORRECT_INPUT_FILE;
                             result = false;
                             break;
                         }
@@ -108,7 +108,7 @@ namespace RegistryImport.DataImport.FileParser
                 }
                 catch
                 {
-                    LastError = 16;
+                    LastError = (int)FileReader.FileReaderError.FILE_CANNOT_READ;
                     result = false;
                 }
                 return result;
@@ -820,7 +820,7 @@ namespace RegistryImport.DataImport.FileParser
                         if (srcSchools.Any())
                         {
                             // placówka na którą wskazuje plik z danymi o strukturze placówki na etapie analizy odwołań do innych plików nie istnieje
-                            LastError = 32;
+                            LastError = (int)FileReader.FileReaderError.DATA_NO_CONNECTIONS;
                             result = false;
                         }
                         // odwołania do grup
@@ -829,7 +829,7 @@ namespace RegistryImport.DataImport.FileParser
                             if (srcGroups.Any())
                             {
                                 // grupa na którą wskazuje plik z danymi o strukturze placówki na etapie analizy odwołań do innych plików nie istnieje
-                                LastError = 32;
+                                LastError = (int)FileReader.FileReaderError.DATA_NO_CONNECTIONS;
                                 result = false;
                             }
                         }
@@ -837,7 +837,7 @@ namespace RegistryImport.DataImport.FileParser
                 }
                 catch
                 {
-                    LastError = 16;
+                    LastError = (int)FileReader.FileReaderError.FILE_CANNOT_READ;
                     result = false;
                 }
                 return result;

@@ -567,7 +567,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                 {
                     if (addedSchoolsList.Any())
                     {
-                        LastError = 32; // nieistniejące połączenia pomiędzy źródłami danych
+                        LastError = (int)FileReader.FileReaderError.DATA_NO_CONNECTIONS; // nieistniejące połączenia pomiędzy źródłami danych
                         fileStatus = false;
                     }
 
@@ -577,7 +577,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                     {
                         if (addedLevelGroupsSchoolsList.Any())
                         {
-                            LastError = 32; // nieistniejące połączenia pomiędzy źródłami danych
+                            LastError = (int)FileReader.FileReaderError.DATA_NO_CONNECTIONS; // nieistniejące połączenia pomiędzy źródłami danych
                             fileStatus = false;
                         }
                     }
@@ -587,7 +587,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
             {
                 // This also catches load and validation exceptions. Partial data added before the
                 // exception is kept.
-                this.LastError = 16; // błąd parsowania pliku XML
+                this.LastError = (int)FileReader.FileReaderError.FILE_CANNOT_READ; // błąd parsowania pliku XML
                 fileStatus = false;
             }
 

@@ -248,7 +248,7 @@ namespace RegistryImport
       {
         case LoginCreationAlgorithm.Fronter:
           creator.LoginAlgorithm = new LoginFronterAlgorithm();
-          creator.OptionalInstitutionAbbr = (string)Settings.Default.SchoolAbbreviation;
+          creator.OptionalInstitutionAbbr = Settings.Default.SchoolAbbreviation;
           break;
         case LoginCreationAlgorithm.NameAndSurname:
           creator.LoginAlgorithm = new LoginNameAndSurnameAlgorithm();

@@ -47,11 +47,11 @@ namespace RegistryImport.DataExport
 		/// </summary>
 		public Lesson GetLesson(int number, DayOfWeek dayOfWeek)
 		{
-			if (!Lessons.Exists((Lesson l) => l.Number == number && l.Day == (DayOfWeek?)dayOfWeek))
+			if (!Lessons.Exists(l => l.Number == number && l.Day == dayOfWeek))
 			{
 				return null;
 			}
-			return Lessons.Find((Lesson l) => l.Number == number && l.Day == (DayOfWeek?)dayOfWeek);
+			return Lessons.Find(l => l.Number == number && l.Day == dayOfWeek);
 		}
 	}
 }

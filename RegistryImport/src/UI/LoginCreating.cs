@@ -191,16 +191,14 @@ namespace RegistryImport.UI
             if(load)
             { // Wczytanie
                 // Odczyt z ustawień programu
-                string algName = Properties.Settings.Default.LoginCreationAlgorithm as String;
+                string algName = Properties.Settings.Default.LoginCreationAlgorithm;
                 LoginCreationAlgorithm laName = LoginCreationAlgorithm.NameAndSurname;
                 if (algName != String.Empty)
                 {
                     laName = (LoginCreationAlgorithm)Enum.Parse(typeof(LoginCreationAlgorithm), algName);
                 }
                 
-                LoginCreationAlgorithm r = laName;
-                switch (r)
-
+                switch (laName)
                 {
                     case LoginCreationAlgorithm.NameAndSurname: this.algorithmNameAndSurname.Checked = true; break;
                     case LoginCreationAlgorithm.Fronter: this.algorithmFronter.Checked = true; break;

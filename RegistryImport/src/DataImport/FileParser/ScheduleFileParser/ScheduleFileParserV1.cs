@@ -69,25 +69,25 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
             string message = @"SupportScheduleFile():";
             // Only cells whose class attribute is exactly "l" are checked. Cells with no class
             // attribute are skipped, so the Value access below never sees a null.
-            List<XElement> tdList = (from div in xmlDoc.Descendants("td")
-                                     where (div.Attribute("class") != null) && (div.Attribute("class").Value == @"l")
-                                     select div).ToList();
+            List<XElement> tdList = (from td in xmlDoc.Descendants("td")
+                                     where (td.Attribute("class") != null) && (td.Attribute("class").Value == @"l")
+                                     select td).ToList();
 
             Regex r;
             Match m;
             int nTag, spanTag;
 
-            foreach (var pTag in tdList)
+            foreach (var td in tdList)
             {
                 // Index 0 is treated as no match here; a failed Regex match also reports Index 0,
                 // so a link at the very start of the cell text is not counted.
                 r = new Regex(@"<a href=""n\d+\.html"" class=""n"">");
-                m = r.Match(pTag.ToString());
+                m = r.Match(td.ToString());
                 if (m.Index > 0)
                 {
                     nTag = m.Index;
                     r = new Regex("<span class=\"p\">");
-                    m = r.Match(pTag.ToString());
+                    m = r.Match(td.ToString());
                     if (m.Index > 0)
                     {
                         spanTag = m.Index;

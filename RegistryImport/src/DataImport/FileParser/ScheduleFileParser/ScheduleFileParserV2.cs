@@ -16,8 +16,8 @@ using Group = RegistryImport.DataExport.Group;
 namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 {
     /// <summary>
-    /// Schedule parser for the export layout in which a lesson cell lists the subject, then the
-    /// teacher span, then the group link. Rooms are loaded first, so each parsed lesson can be
+    /// Schedule parser for the export layout in which a lesson cell lists the subject span, then
+    /// the teacher link, then the room link. Rooms are loaded first, so each parsed lesson can be
     /// matched against the room's own view of the same period.
     /// </summary>
     public class ScheduleFileParserV2 : ScheduleFileParser
@@ -32,9 +32,9 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
         }
 
         /// <summary>
-        /// Marks the schedule file as unsupported when the group link comes before the teacher span
-        /// in a lesson cell. Only the first cell that holds both markers decides; later cells are
-        /// not checked.
+        /// Marks the schedule file as unsupported when the teacher link comes before the subject
+        /// span in a lesson cell. Only the first cell that holds both markers decides; later cells
+        /// are not checked.
         /// </summary>
         protected override void SupportScheduleFile(XDocument xmlDoc)
         {
@@ -49,17 +49,17 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                 // element always starts with "<td", so neither pattern can sit at position 0.
                 if (match.Index <= 0)
                     continue;
-                int groupIndex = match.Index;
+                int teacherLinkIndex = match.Index;
 
                 regex = new Regex("<span class=\"p\">");
                 match = regex.Match(element.ToString());
                 if (match.Index <= 0)
                     continue;
-                int teacherIndex = match.Index;
+                int subjectSpanIndex = match.Index;
 
-                // Teacher after group is the supported order, so the scan stops without setting
+                // Subject before teacher is the supported order, so the scan stops without setting
                 // the flag.
-                if (teacherIndex <= groupIndex) break;
+                if (subjectSpanIndex <= teacherLinkIndex) break;
                 log.Debug("SupportScheduleFile():File is not supported.");
                 // The flag is OR-ed in, so flags set for other source file types are kept.
                 SourceFileNotSupported |= SourceFileTypes.Schedule;
@@ -510,10 +510,10 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                             // The parent's text is used because subject and
                                                             // teacher sit in sibling spans. Newlines and tabs
                                                             // are removed so they cannot break the match.
-                                                            var regexMatch = new StringBuilder(descendant.Parent.Value);
-                                                            regexMatch.Replace("\n", string.Empty).Replace("\t", string.Empty);
-                                                            log.Debug(logBase + "Try extract group from: " + regexMatch);
-                                                            var groupMatch = regex.Match(regexMatch.ToString());
+                                                            var parentText = new StringBuilder(descendant.Parent.Value);
+                                                            parentText.Replace("\n", string.Empty).Replace("\t", string.Empty);
+                                                            log.Debug(logBase + "Try extract group from: " + parentText);
+                                                            var groupMatch = regex.Match(parentText.ToString());
                                                             // Without a split suffix, the lesson belongs to the
                                                             // whole class.
                                                             Group group = classGroup;
@@ -580,14 +580,14 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                                 {
                                                                     teacherGroup = new TeacherGroup
                                                                     {
-                                                                        Group = @group,
+                                                                        Group = group,
                                                                         Subject = subject,
                                                                     };
                                                                     teacher.Groups.Add(teacherGroup);
                                                                 }
                                                             }
 
-                                                            lesson.Group = @group;
+                                                            lesson.Group = group;
 
                                                             // Cleared so that the next span in the same cell
                                                             // does not reuse this subject and teacher, and a
@@ -716,10 +716,10 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                         // The parent of a direct child is the lesson cell
                                                         // itself, so the whole cell text is searched for the
                                                         // group pattern.
-                                                        var regexMatch = new StringBuilder(lessonDescendant.Parent.Value);
-                                                        regexMatch.Replace("\n", string.Empty).Replace("\t", string.Empty);
-                                                        log.Debug(logBase + "Try extract group from: " + regexMatch);
-                                                        var groupMatch = regex.Match(regexMatch.ToString());
+                                                        var parentText = new StringBuilder(lessonDescendant.Parent.Value);
+                                                        parentText.Replace("\n", string.Empty).Replace("\t", string.Empty);
+                                                        log.Debug(logBase + "Try extract group from: " + parentText);
+                                                        var groupMatch = regex.Match(parentText.ToString());
                                                         Group group = classGroup;
                                                         if (groupMatch.Length > 0)
                                                         {
@@ -758,11 +758,11 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                                 log.Debug(logBase + "Prepare group name");
                                                                 if (teacherCode.IndexOf("#") > -1)
                                                                 {
-                                                                    @group.Parent = levelGroup;
+                                                                    group.Parent = levelGroup;
                                                                 }
                                                                 else
                                                                 {
-                                                                    @group.Parent = classGroup;
+                                                                    group.Parent = classGroup;
                                                                 }
 
                                                                 DataContainer.Groups.Add(group);
@@ -778,14 +778,14 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                                                             {
                                                                 teacherGroup = new TeacherGroup
                                                                 {
-                                                                    Group = @group,
+                                                                    Group = group,
                                                                     Subject = subject,
                                                                 };
                                                                 teacher.Groups.Add(teacherGroup);
                                                             }
                                                         }
 
-                                                        lesson.Group = @group;
+                                                        lesson.Group = group;
 
                                                         teacher = null;
                                                         subject = null;
@@ -894,7 +894,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                 Lesson roomLesson = lesson.Room.GetLesson(lesson.Number, lesson.Day.Value);
                 if (roomLesson != null)
                 {
-                    Teacher roomTeacher = lesson.Teacher;
+                    Teacher teacher = lesson.Teacher;
                     // The combined name makes groups that share a subject split but meet in
                     // different rooms distinct.
                     string newName = string.Format("{0}({1})", lesson.Group.Name, roomLesson.Group.Name);
@@ -916,7 +916,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
 
                         // This assumes the teacher already links to the old group, which the group
                         // step in Parse provides. Find returning null would throw here.
-                        TeacherGroup teacherGroup = roomTeacher.Groups.Find(x => x.Group == lesson.Group);
+                        TeacherGroup teacherGroup = teacher.Groups.Find(x => x.Group == lesson.Group);
                         teacherGroup.Group = group;
 
                         lesson.Group = group;

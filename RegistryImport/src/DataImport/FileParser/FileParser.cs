@@ -383,9 +383,9 @@ namespace RegistryImport.DataImport.FileParser
             // The whole text is read once only to choose an encoding. The other overload then
             // rewinds the stream and reads it again with that encoding.
             StreamReader sr = EncodingTools.OpenTextStream(fileStream);
-            Encoding encod = EncodingTools.GetMostEfficientEncodingForStream(sr.ReadToEnd());
+            Encoding encoding = EncodingTools.GetMostEfficientEncodingForStream(sr.ReadToEnd());
 
-            return Load(fileStream, encod);
+            return Load(fileStream, encoding);
         }
 
         #endregion

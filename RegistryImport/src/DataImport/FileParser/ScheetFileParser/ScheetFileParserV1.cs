@@ -25,7 +25,7 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
 
         public override bool SupportVersion(Stream fileStream)
         {
-            var _ret = false;
+            var result = false;
             try
             {
                 XDocument doc = Load(fileStream);
@@ -44,7 +44,7 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
                         if (attr != null && attr.Value == "1.00")
                         {
                             // wsparcie tego formatu
-                            _ret = true;
+                            result = true;
                         }
                     }
                 }
@@ -55,10 +55,10 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
                 // Any exception while loading or reading the stream makes the format count as
                 // unsupported.
                 LastError = (int)ParserError.BadFormat;
-                _ret = false;
+                result = false;
             }
 
-            return _ret;
+            return result;
         }
 
         public override bool Parse(Stream fileStream)
@@ -66,7 +66,7 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
             // The error state is reset so that a previous failed parse does not leak into this
             // one.
             LastError = (int)ScheetFileParser.ParserError.NoError;
-            var _ret = true;
+            var result = true;
 
             try
             {
@@ -478,7 +478,7 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
                                                                     // "MAT-1/2" before PrepareGroupName adds the parent
                                                                     // part. Numbers outside 1..groupCount are left on
                                                                     // the profile or class group.
-                                                                    var groupName = scheduleSubject.Abbr + "-" + teamTeachingGroupNumber.ToString() + "/" + groupCount.ToString(); ;
+                                                                    var groupName = scheduleSubject.Abbr + "-" + teamTeachingGroupNumber.ToString() + "/" + groupCount.ToString();
                                                                     groupName = PrepareGroupName(profileGroup, groupName);
 
                                                                     // tworzenie grupy przedmiotowej
@@ -543,10 +543,10 @@ namespace RegistryImport.DataImport.FileParser.ScheetFileParser
                 // Any failure, such as a non-numeric id, stops the parse and reports BadFormat.
                 // Objects added before the failure stay in DataContainer.
                 LastError = (int)ParserError.BadFormat;
-                _ret = false;
+                result = false;
             }
 
-            return _ret;
+            return result;
 
         }
     }

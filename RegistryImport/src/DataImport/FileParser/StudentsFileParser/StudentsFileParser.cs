@@ -698,10 +698,10 @@ namespace RegistryImport.DataImport.FileParser
                                 // too, even when "poziom" is missing.
                                 if (levels.Count() == 1)
                                 {
-                                    var level_1= levels[0];
+                                    var level= levels[0];
 
                                     // załóżmy, że jednej osobie nie wypada uczyć się w szkole wyżej niż na jednym poziomie
-                                    srcAttribute = level_1.Attribute("poziom");
+                                    srcAttribute = level.Attribute("poziom");
                                     if (srcAttribute != null)
                                     {
                                         if (srcAttribute.Value != string.Empty)
@@ -719,7 +719,7 @@ namespace RegistryImport.DataImport.FileParser
                                             }
 
                                             // z poziomu kształcenia sakładaj grupę właściwą ucznia (odpowiednik klasy) i dodaj powiązanie z uczniiem
-                                            srcAttribute = level_1.Attribute("symbol");
+                                            srcAttribute = level.Attribute("symbol");
                                             if (srcAttribute != null)
                                             {
                                                 if (srcAttribute.Value != string.Empty)
@@ -748,7 +748,7 @@ namespace RegistryImport.DataImport.FileParser
                                                         classGroup.School = school;
                                                         classGroup.Type = GroupType.Class;
                                                         classGroup.Parent = levelGroup; // rodzicem tej grupy jest ten jej poziom
-                                                        srcAttribute = level_1.Attribute("rok_szk_o");
+                                                        srcAttribute = level.Attribute("rok_szk_o");
                                                         if (srcAttribute != null)
                                                         {
                                                             if (srcAttribute.Value != string.Empty)
@@ -756,7 +756,7 @@ namespace RegistryImport.DataImport.FileParser
                                                                 classGroup.SchoolYear = int.Parse(srcAttribute.Value);
                                                             }
                                                         }
-                                                        srcAttribute = level_1.Attribute("profil");
+                                                        srcAttribute = level.Attribute("profil");
                                                         if (srcAttribute != null)
                                                         {
                                                             if (srcAttribute.Value != string.Empty)
@@ -777,7 +777,7 @@ namespace RegistryImport.DataImport.FileParser
                                                         student_group = new StudentGroup();
                                                         student_group.Group = classGroup;
                                                         student.Groups.Add(student_group);
-                                                        srcAttribute = level_1.Attribute("nr_dz");
+                                                        srcAttribute = level.Attribute("nr_dz");
                                                         if (srcAttribute != null)
                                                         {
                                                             if (srcAttribute.Value != string.Empty)
@@ -785,7 +785,7 @@ namespace RegistryImport.DataImport.FileParser
                                                                 student_group.Number = int.Parse(srcAttribute.Value);
                                                             }
                                                         }
-                                                        srcAttribute = level_1.Attribute("status");
+                                                        srcAttribute = level.Attribute("status");
                                                         if (srcAttribute != null)
                                                         {
                                                             if (srcAttribute.Value != string.Empty)
@@ -798,7 +798,7 @@ namespace RegistryImport.DataImport.FileParser
                                             }
                                         }
                                     }
-                                    srcAttribute = level_1.Attribute("nr_ku");
+                                    srcAttribute = level.Attribute("nr_ku");
                                     if (srcAttribute != null)
                                     {
                                         if (srcAttribute.Value != string.Empty)

@@ -210,20 +210,20 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                             }
                         }
 
-                        var addressQueryEnv = from nodes in node.Descendants("SRODOWISKO") select nodes;
+                        var environmentQuery = from nodes in node.Descendants("SRODOWISKO") select nodes;
 
                         // Same rule as the address: exactly one SRODOWISKO, otherwise the orphan
                         // and foster flags keep their defaults.
-                        if (addressQueryEnv.Count() == 1)
+                        if (environmentQuery.Count() == 1)
                         {
-                            attr = addressQueryEnv.ElementAt(0).Attribute("sierota");
+                            attr = environmentQuery.ElementAt(0).Attribute("sierota");
                             if (attr != null && attr.Value != string.Empty)
                             {
                                 student.Orphan = Data.ConvertStringToBool(attr.Value);
                             }
 
                             // rodzina zastepcza
-                            attr = addressQueryEnv.ElementAt(0).Attribute("rodzina_zastepcza");
+                            attr = environmentQuery.ElementAt(0).Attribute("rodzina_zastepcza");
                             if (attr != null && attr.Value != string.Empty)
                             {
                                 student.FosterFamily = Data.ConvertStringToBool(attr.Value);
@@ -232,7 +232,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
 
                         var guardianQuery = from nodes in node.Descendants("OPIEKUN") select nodes;
 
-                        foreach (var nodesGuardianElem in guardianQuery)
+                        foreach (var guardianNode in guardianQuery)
                         {
                             var guardian = new Guardian();
 
@@ -240,25 +240,25 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                             // existing one.
                             guardian.Id = ++DataUniqueId;
 
-                            attr = nodesGuardianElem.Attribute("imie");
+                            attr = guardianNode.Attribute("imie");
                             if (attr != null && attr.Value != string.Empty)
                             {
                                 guardian.Name = attr.Value;
                             }
 
-                            attr = nodesGuardianElem.Attribute("nazwisko");
+                            attr = guardianNode.Attribute("nazwisko");
                             if (attr != null && attr.Value != string.Empty)
                             {
                                 guardian.Surname = attr.Value;
                             }
 
-                            attr = nodesGuardianElem.Attribute("wyksztalcenie");
+                            attr = guardianNode.Attribute("wyksztalcenie");
                             if (attr != null && attr.Value != string.Empty)
                             {
                                 guardian.Education = attr.Value;
                             }
 
-                            attr = nodesGuardianElem.Attribute("zawod");
+                            attr = guardianNode.Attribute("zawod");
                             if (attr != null && attr.Value != string.Empty)
                             {
                                 guardian.Profession = attr.Value;
@@ -270,19 +270,19 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                             var checkGuardian = DataContainer.Guardians.Find(g => g.Name == guardian.Name && g.Surname == guardian.Surname && g.Education == guardian.Education && g.Profession == guardian.Profession);
                             if (checkGuardian == null)
                             {
-                                attr = nodesGuardianElem.Attribute("stopien_pokrew");
+                                attr = guardianNode.Attribute("stopien_pokrew");
                                 if (attr != null && attr.Value != string.Empty)
                                 {
                                     guardian.Kinship = Guardian.ConvertStringToGuardianKinship(attr.Value);
                                 }
 
-                                attr = nodesGuardianElem.Attribute("op_prawny");
+                                attr = guardianNode.Attribute("op_prawny");
                                 if (attr != null && attr.Value != string.Empty)
                                 {
                                     guardian.Legal = Data.ConvertStringToBool(attr.Value);
                                 }
 
-                                attr = nodesGuardianElem.Attribute("plec");
+                                attr = guardianNode.Attribute("plec");
                                 if (attr != null && attr.Value != string.Empty)
                                 {
                                     guardian.Sex = Person.ConvertStringToPersonSex(attr.Value);
@@ -290,7 +290,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
 
                                 DataContainer.Guardians.Add(guardian);
 
-                                var addressGuardianQuery = from nodes in nodesGuardianElem.Descendants("ADRES_O") select nodes;
+                                var addressGuardianQuery = from nodes in guardianNode.Descendants("ADRES_O") select nodes;
 
                                 if (addressGuardianQuery.Count() == 1)
                                 {
@@ -467,10 +467,10 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
 
                             student.School = school;
 
-                            var lviewitem = from nodes in schoolQuery.Descendants("MIEJSCE") select nodes;
-                            if (lviewitem.Count() == 1)
+                            var placeQuery = from nodes in schoolQuery.Descendants("MIEJSCE") select nodes;
+                            if (placeQuery.Count() == 1)
                             {
-                                attr = lviewitem.ElementAt(0).Attribute("poziom");
+                                attr = placeQuery.ElementAt(0).Attribute("poziom");
                                 if (attr != null && attr.Value != string.Empty)
                                 {
                                     bool newLevelGroup = false;
@@ -483,7 +483,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                                         addedLevelGroupsSchoolsList.Add(levelGroup);
                                     }
 
-                                    attr = lviewitem.ElementAt(0).Attribute("symbol");
+                                    attr = placeQuery.ElementAt(0).Attribute("symbol");
                                     if (attr != null && attr.Value != string.Empty)
                                     {
                                         // With a prefix "P", level Attr "1" and symbol "a", the
@@ -507,7 +507,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                                             classGroup.Type = GroupType.Class;
                                             classGroup.Parent = levelGroup;
 
-                                            attr = lviewitem.ElementAt(0).Attribute("rok_szk_o");
+                                            attr = placeQuery.ElementAt(0).Attribute("rok_szk_o");
                                             if (attr != null && attr.Value != string.Empty)
                                             {
                                                 // A non-numeric year throws and aborts the file with
@@ -516,7 +516,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                                                 classGroup.SchoolYear = int.Parse(attr.Value);
                                             }
 
-                                            attr = lviewitem.ElementAt(0).Attribute("profil");
+                                            attr = placeQuery.ElementAt(0).Attribute("profil");
                                             if (attr != null && attr.Value != string.Empty)
                                             {
                                                 classGroup.Profile = attr.Value;
@@ -535,13 +535,13 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
 
                                             student.Groups.Add(sg);
 
-                                            attr = lviewitem.ElementAt(0).Attribute("nr_dz");
+                                            attr = placeQuery.ElementAt(0).Attribute("nr_dz");
                                             if (attr != null && attr.Value != string.Empty)
                                             {
                                                 sg.Number = int.Parse(attr.Value);
                                             }
 
-                                            attr = lviewitem.ElementAt(0).Attribute("status");
+                                            attr = placeQuery.ElementAt(0).Attribute("status");
                                             if (attr != null && attr.Value != string.Empty)
                                             {
                                                 sg.Status = StudentGroup.ConvertStringToStudentStatus(attr.Value);
@@ -551,7 +551,7 @@ namespace RegistryImport.DataImport.FileParser.StudentsFileParser
                                 }
 
                                 // Read whenever MIEJSCE exists, even without a level or symbol.
-                                attr = lviewitem.ElementAt(0).Attribute("nr_ku");
+                                attr = placeQuery.ElementAt(0).Attribute("nr_ku");
                                 if (attr != null && attr.Value != string.Empty)
                                 {
                                     student.StudentBookNumber = int.Parse(attr.Value);

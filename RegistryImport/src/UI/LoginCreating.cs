@@ -153,7 +153,7 @@ namespace RegistryImport.UI
             // This call is required by the Windows Form Designer.
             InitializeComponent();
             // Ustawienie kontrolek w stan wczytany.
-            UpdateCompontent(true);
+            UpdateComponent(true);
         }
         #endregion
 
@@ -186,19 +186,19 @@ namespace RegistryImport.UI
             }
         }
 
-        private void UpdateCompontent(bool load)
+        private void UpdateComponent(bool load)
         { 
             if(load)
             { // Wczytanie
                 // Odczyt z ustawień programu
                 string algName = Properties.Settings.Default.LoginCreationAlgorithm;
-                LoginCreationAlgorithm laName = LoginCreationAlgorithm.NameAndSurname;
+                LoginCreationAlgorithm loginAlgorithm = LoginCreationAlgorithm.NameAndSurname;
                 if (algName != String.Empty)
                 {
-                    laName = (LoginCreationAlgorithm)Enum.Parse(typeof(LoginCreationAlgorithm), algName);
+                    loginAlgorithm = (LoginCreationAlgorithm)Enum.Parse(typeof(LoginCreationAlgorithm), algName);
                 }
                 
-                switch (laName)
+                switch (loginAlgorithm)
                 {
                     case LoginCreationAlgorithm.NameAndSurname: this.algorithmNameAndSurname.Checked = true; break;
                     case LoginCreationAlgorithm.Fronter: this.algorithmFronter.Checked = true; break;
@@ -236,9 +236,9 @@ namespace RegistryImport.UI
             else
             { // Zapis
                 // Stworzenie obiektu przechowującego dane przed zapisem.
-                LoginCreationAlgorithm laName = LoginCreationAlgorithm.NameAndSurname;
-                if (this.algorithmFronter.Checked) { laName = LoginCreationAlgorithm.Fronter; }
-                Properties.Settings.Default.LoginCreationAlgorithm = laName.ToString();
+                LoginCreationAlgorithm loginAlgorithm = LoginCreationAlgorithm.NameAndSurname;
+                if (this.algorithmFronter.Checked) { loginAlgorithm = LoginCreationAlgorithm.Fronter; }
+                Properties.Settings.Default.LoginCreationAlgorithm = loginAlgorithm.ToString();
                 Properties.Settings.Default.SchoolAbbreviation = this.schoolAbbreviation.Text;
                 Properties.Settings.Default.Save();
             }
@@ -249,7 +249,7 @@ namespace RegistryImport.UI
 
         private void Ok_Click(object sender, EventArgs e)
         {
-            UpdateCompontent(false);
+            UpdateComponent(false);
             Close();
         }
 

@@ -66,7 +66,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
         /// <param name="xmlDoc">Xml document</param>
         protected override void SupportScheduleFile(XDocument xmlDoc)
         {
-            string message = @"SupportScheduleFile():";
+            string logPrefix = @"SupportScheduleFile():";
             // Only cells whose class attribute is exactly "l" are checked. Cells with no class
             // attribute are skipped, so the Value access below never sees a null.
             List<XElement> tdList = (from td in xmlDoc.Descendants("td")
@@ -101,7 +101,7 @@ namespace RegistryImport.DataImport.FileParser.ScheduleFileParser
                         }
                         else
                         {
-                            log.Debug(message + "File is not supported.");
+                            log.Debug(logPrefix + "File is not supported.");
                             // Flags are OR-ed in, so a schedule flag never clears flags already
                             // set for other source file types.
                             this.SourceFileNotSupported |= SourceFileTypes.Schedule;
